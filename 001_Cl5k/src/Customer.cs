@@ -1,0 +1,37 @@
+using Zaldetor.Scale.Data.Structure;
+
+namespace Cl5k
+{
+    /// <summary>
+    /// Builds customer messages; the upload builder returns null.
+    /// </summary>
+    public static class Customer
+    {
+        /// <summary>
+        /// Upload-all running goes to end-wait, upload end goes to normal, and everything else is
+        /// unchanged.
+        /// </summary>
+        private static int ChangeStateForUploadAll(int nCommState)
+        {
+            int nResult = nCommState;
+            switch (nCommState)
+            {
+                case (int)COMM_STATE.UPLOAD_ALL_RUNNING:
+                    nResult = (int)COMM_STATE.UPLOAD_ALL_END_WAIT;
+                    break;
+
+                case (int)COMM_STATE.UPLOAD_END:
+                    nResult = (int)COMM_STATE.NORMAL;
+                    break;
+            }
+            return nResult;
+        }
+        public static byte[] Make4UploadOne(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
+        {
+            byte[] btData = null;
+           
+            return btData;
+        }
+    }
+    //D41F19
+}

@@ -1,0 +1,55 @@
+using Zaldetor;
+using Zaldetor.Scale;
+using DataCtrl;
+using Zaldetor.Scale.Data;
+using Zaldetor.Scale.Data.Structure;
+using ZaldetorLib = Zaldetor;
+
+using KeyV2RecvData = Zaldetor.Scale.Data.Structure.KeyV2RecvData;
+
+namespace Cl5k
+{
+	public static class Ingredient
+	{
+		/// <summary>
+		/// The bulk-upload state mapping used by every table: READY becomes UPLOAD, CONTINUE
+		/// becomes the next-data state, and others are unchanged.
+		/// </summary>
+		private static int ChangeStateForUploadAll(int nCommState)
+		{
+			int nStateValue = nCommState;
+
+			switch (nCommState)
+			{
+				case CommStateHandler.STATE_READY:
+					nStateValue = CommStateHandler.STATE_UPLOAD;
+					break;
+				case CommStateHandler.STATE_CONTINUE:
+					nStateValue = CommStateHandler.STATE_UPLOAD_EXIST_NEXT_SEND_DATA;
+					break;
+			}
+
+			return nStateValue;
+		}
+        #region //## Publuc Method
+        //## Opération : Make4UploadOne
+        //## File Patch : I:\13.3.0_GlobalRelease\DataTransferAPI_130\DataTransferAPI\ScaleComm\Scale\Ingredient.cs
+		public static byte[] Make4UploadOne(int nLanguage, ZaldetorLib.IConnect scaleConnect, ZaldetorLib.Scale.Data.IData sendData, ref int nResult)
+		{
+			byte[] btCommand = null;
+
+			return btCommand;
+		}
+
+
+        //## Opération : Make4Delete
+        //## File Patch : I:\13.3.0_GlobalRelease\DataTransferAPI_130\DataTransferAPI\ScaleComm\Scale\Ingredient.cs
+		public static byte[] Make4Delete(int nLanguage, ZaldetorLib.IConnect scaleConnect, ZaldetorLib.Scale.Data.IData sendData, ref int nResult)
+		{
+			byte[] btCommand = null;
+
+			return btCommand;
+		}
+        #endregion
+	}
+}

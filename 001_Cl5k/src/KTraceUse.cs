@@ -1,0 +1,33 @@
+using CL5KLOG;
+
+namespace Cl5k
+{
+    //(필중)  D45F72
+    public static class KTraceUse
+    {
+        /// <summary>
+        /// Upload-all running becomes end-wait, upload end becomes normal, and other states are
+        /// unchanged.
+        /// </summary>
+        private static int ChangeStateForUploadAll(int nCommState)
+        {
+            int nResult = nCommState;
+            switch (nCommState)
+            {
+                case (int)COMM_STATE.UPLOAD_ALL_RUNNING:
+                    nResult = (int)COMM_STATE.UPLOAD_ALL_END_WAIT;
+                    break;
+
+                case (int)COMM_STATE.UPLOAD_END:
+                    nResult = (int)COMM_STATE.NORMAL;
+                    break;
+            }
+            return nResult;
+        }
+        public static byte[] Make4UploadOne(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
+        {
+            byte[] btData = null;
+            return btData;
+        }
+    }
+}

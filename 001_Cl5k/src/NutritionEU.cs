@@ -1,0 +1,75 @@
+namespace Cl5k 
+{
+    using System;
+
+    using Zaldetor;
+    using Zaldetor.Scale;
+    using Zaldetor.Scale.Parser;
+    using Zaldetor.Scale.Data;
+    using Zaldetor.Scale.Data.Structure;
+    using Zaldetor.Scale.Data.Join;
+    
+    /// <summary>
+    /// Holds the EU nutrition upload helpers. Their state logic matches Nutrition.
+    /// </summary>
+    public static class NutritionEU
+    {
+        #region Logic
+        /// <summary>
+        /// 전체 데이터 등록  상태머신을 계산한다.(UploadAll 관련)
+        /// </summary>
+        /// <param name="nCommState"></param>
+        /// <returns></returns>
+        private static int ChangeStateForUploadAll(int nCommState)
+        {
+            int nNewState = nCommState;
+
+            switch (nCommState)
+            {
+                case (int)E_STATE.STATE_TERM: // 전체 종료
+                    nNewState = (int)E_STATE.STATE_RETRY_LAST_COMMU; // 전송 시작을 재요청
+                    break;
+
+                case (int)E_STATE.STATE_ACK:    // 긍정 응답 후
+                case (int)E_STATE.STATE_END:
+                    nNewState = (int)E_STATE.STATE_SEND; // 전송 계속
+                    break;
+            }
+
+            return nNewState;
+        }  
+        #endregion
+
+        /// <summary>
+        /// 단축상품 하나 데이터 등록을 위한 패킷을 생성하여 준다.
+        /// </summary>
+        /// <param name="nLanguage"></param>
+        /// <param name="scaleConnect"></param>
+        /// <param name="sendData"></param>
+        /// <param name="nResult"></param>
+        /// <returns></returns>
+        public static Byte[] Make4UploadOne(int nLanguage, IConnect scaleConnect, IData sendData, ref int nResult)
+        {
+            // Returns null and leaves nResult unchanged.
+            Byte[] arrResult = null;
+           
+            return arrResult;
+        }
+
+        /// <summary>
+        /// 전체 삭제를 수행한다.
+        /// </summary>
+        /// <param name="nLanguage"></param>
+        /// <param name="scaleConnect"></param>
+        /// <param name="sendData"></param>
+        /// <param name="nResult"></param>
+        /// <returns></returns>
+        public static Byte[] Make4Delete(int nLanguage, IConnect scaleConnect, IData sendData, ref int nResult)
+        {
+            // Returns null without touching nResult.
+            Byte[] arrResult = null;
+
+            return arrResult;
+        }
+    } 
+}

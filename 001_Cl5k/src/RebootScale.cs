@@ -1,0 +1,26 @@
+using Zaldetor;
+using Zaldetor.Scale;
+using DataCtrl;
+using Zaldetor.Scale.Data;
+using Zaldetor.Scale.Data.Structure;
+using ZaldetorLib = Zaldetor;
+
+namespace Cl5k
+{
+	public static class RebootScale
+	{
+		public static byte[] Make4Download(int nLanguage, ZaldetorLib.IConnect scaleConnect, ZaldetorLib.Scale.Data.IData sendData, ref int nResult)
+		{
+			byte[] btCommand = null;
+
+			string strCommand = "";
+
+			// A fixed reboot command that ends without LF and takes no data from sendData.
+			strCommand = "W89A0001,09L0001:..";
+			btCommand = Language.GetBufferAsCodePage(strCommand, nLanguage);
+			nResult = ZALDETORResult.OK;
+
+			return btCommand;
+		}
+	}
+}

@@ -1,0 +1,47 @@
+namespace Cl5k
+{
+    public static class SaleMsg
+    {
+        /// <summary>
+        /// Moves the upload-all state on one step: UPLOADBASIC goes to UPLOADENDALL, and
+        /// UPLOADENDALL goes to UPLOADENDSALE. Any other state is returned unchanged.
+        /// </summary>
+        private static int ChangeStateForUploadAll(int nCommState)
+        {
+            int cChangeState = nCommState;
+
+            switch (nCommState)
+            {
+                case Zaldetor.Scale.STATE.UPLOADBASIC:
+                    cChangeState = Zaldetor.Scale.STATE.UPLOADENDALL;
+                    break;
+
+                case Zaldetor.Scale.STATE.UPLOADENDALL:
+                    cChangeState = Zaldetor.Scale.STATE.UPLOADENDSALE;
+                    break;
+            }
+
+            return cChangeState;
+        }
+
+        /// <summary>
+        /// Returns null and leaves nResult unchanged.
+        /// </summary>
+        public static byte[] Make4UploadOne(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
+        {
+            byte[] btrst = null;
+
+            return btrst;
+        }
+
+        /// <summary>
+        /// Returns null and leaves nResult unchanged.
+        /// </summary>
+        public static byte[] Make4Delete(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
+        {
+            byte[] btrst = null;
+
+            return btrst;
+        }
+    }
+}

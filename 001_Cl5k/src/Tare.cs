@@ -1,0 +1,45 @@
+using Zaldetor.Scale.Data.Structure;
+
+using CL5KLOG;
+
+namespace Cl5k
+{
+    // Master -> CL5k
+    public static class Tare
+    {
+        /// <summary>
+        /// Maps upload-all running to end-wait and upload end to normal, and returns any other
+        /// state unchanged.
+        /// </summary>
+        private static int ChangeStateForUploadAll(int nCommState)
+        {
+            int nResult = nCommState;
+            switch (nCommState)
+            {
+                case (int)COMM_STATE.UPLOAD_ALL_RUNNING:
+                    nResult = (int)COMM_STATE.UPLOAD_ALL_END_WAIT;
+                    break;
+
+                case (int)COMM_STATE.UPLOAD_END:
+                    nResult = (int)COMM_STATE.NORMAL;
+                    break;
+            }
+            return nResult;
+        }
+
+        public static byte[] Make4UploadOne(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
+        {
+            byte[] btData = null;
+            return btData;
+        }
+
+        /// <summary>
+        /// Returns null, so there is no tare delete message.
+        /// </summary>
+        public static byte[] Make4Delete(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
+        {
+            byte[] btData = null;
+            return btData;
+        }
+    }
+}
