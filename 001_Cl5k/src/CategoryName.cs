@@ -60,6 +60,24 @@ namespace Cl5k
 			return pData;
 		}
 
+		/// <summary>
+		/// The format of the scale's replies to a category name download or upload is not given
+		/// here, so each returns the empty record, as Picture's readers do.
+		/// </summary>
+		public static ZaldetorLib.Scale.Data.IData Interprete4Download(int nLanguage, byte[] btRecvBuffer, int nRecvSize, ref ZaldetorLib.IConnect scaleConnect, ref int nResult, ref int nCommState)
+		{
+			ZaldetorLib.Scale.Data.Structure.Depart structureDepart = new ZaldetorLib.Scale.Data.Structure.Depart();
+
+			return structureDepart;
+		}
+
+		public static ZaldetorLib.Scale.Data.IData Interprete4Upload(int nLanguage, byte[] btRecvBuffer, int nRecvSize, ref ZaldetorLib.IConnect scaleConnect, ref int nResult, ref int nCommState)
+		{
+			ZaldetorLib.Scale.Data.Structure.Depart structureDepart = new ZaldetorLib.Scale.Data.Structure.Depart();
+
+			return structureDepart;
+		}
+
 		private static int ChangeStateForUploadAll(int nCommState)
 		{
 		    int nStateValue = nCommState;
@@ -106,6 +124,16 @@ namespace Cl5k
 			}
 
 			return data;
+		}
+
+		/// <summary>
+		/// No packet of this kind is built here, so every work type gives null.
+		/// </summary>
+		public static byte[] MakePacket(int nLanguage, ZaldetorLib.IConnect scaleConnect, ZaldetorLib.Scale.Data.IData sendData, ref int nResult)
+		{
+			byte[] btCommand = null;
+
+			return btCommand;
 		}
 	}
 }

@@ -30,5 +30,22 @@ namespace Cl5k
             byte[] buffer = null;
             return buffer;
         }
+
+        /// <summary>
+        /// Picks the builder from the scale's work type; any other work type gives null.
+        /// </summary>
+        public static byte[] MakePacket(int nLanguage, IConnect scaleConnect, IData sendData, ref int nResult)
+        {
+            byte[] buffer = null;
+
+            switch (((ScaleDevice)scaleConnect).WorkType)
+            {
+                case 2000:
+                    buffer = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+            }
+
+            return buffer;
+        }
     }
 }

@@ -32,6 +32,23 @@ namespace Cl5k
            
             return btData;
         }
+
+        /// <summary>
+        /// Picks the builder from the scale's work type; any other work type gives null.
+        /// </summary>
+        public static byte[] MakePacket(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
+        {
+            byte[] btData = null;
+
+            switch (((Zaldetor.ScaleDevice)scaleConnect).WorkType)
+            {
+                case 2000:
+                    btData = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+            }
+
+            return btData;
+        }
     }
     //D41F19
 }

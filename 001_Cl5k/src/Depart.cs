@@ -113,5 +113,28 @@ namespace Cl5k
 
             return btData;
         }
+
+        /// <summary>
+        /// Picks the builder from the scale's work type; any other work type gives null.
+        /// </summary>
+        public static byte[] MakePacket(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
+        {
+            byte[] btData = null;
+
+            switch (((Zaldetor.ScaleDevice)scaleConnect).WorkType)
+            {
+                case 2000:
+                    btData = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+                case 5000:
+                    btData = Make4DeleteOne(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+                case 5001:
+                    btData = Make4DeleteAll(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+            }
+
+            return btData;
+        }
     }
 }

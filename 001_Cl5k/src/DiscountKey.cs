@@ -31,5 +31,14 @@ namespace Cl5k
 		    return nStateValue;
 		}		
 
+		/// <summary>
+		/// No packet of this kind is built here, so every work type gives null.
+		/// </summary>
+		public static byte[] MakePacket(int nLanguage, ZaldetorLib.IConnect scaleConnect, ZaldetorLib.Scale.Data.IData sendData, ref int nResult)
+		{
+			byte[] btCommand = null;
+
+			return btCommand;
+		}
 	}
 }

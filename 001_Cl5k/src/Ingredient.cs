@@ -51,5 +51,25 @@ namespace Cl5k
 			return btCommand;
 		}
         #endregion
+
+		/// <summary>
+		/// Picks the builder from the scale's work type; any other work type gives null.
+		/// </summary>
+		public static byte[] MakePacket(int nLanguage, ZaldetorLib.IConnect scaleConnect, ZaldetorLib.Scale.Data.IData sendData, ref int nResult)
+		{
+			byte[] btCommand = null;
+
+			switch (((ZaldetorLib.ScaleDevice)scaleConnect).WorkType)
+			{
+				case 2000:
+					btCommand = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
+					break;
+				case 5001:
+					btCommand = Make4Delete(nLanguage, scaleConnect, sendData, ref nResult);
+					break;
+			}
+
+			return btCommand;
+		}
 	}
 }

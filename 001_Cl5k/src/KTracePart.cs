@@ -33,5 +33,22 @@ namespace Cl5k
 
             return btrst;
         }
+
+        /// <summary>
+        /// Picks the builder from the scale's work type; any other work type gives null.
+        /// </summary>
+        public static byte[] MakePacket(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
+        {
+            byte[] btrst = null;
+
+            switch (((Zaldetor.ScaleDevice)scaleConnect).WorkType)
+            {
+                case 2000:
+                    btrst = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+            }
+
+            return btrst;
+        }
     }
 }

@@ -488,5 +488,25 @@ namespace Cl5k
             nResult = 1;
             return nResult;
         }
+
+        /// <summary>
+        /// Picks the builder from the scale's work type; any other work type gives null.
+        /// </summary>
+        public byte[] MakePacket(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
+        {
+            byte[] btData = null;
+
+            switch (((Zaldetor.ScaleDevice)scaleConnect).WorkType)
+            {
+                case 2000:
+                    btData = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+                case 5000:
+                    btData = Make4DeleteOne(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+            }
+
+            return btData;
+        }
     }
 }

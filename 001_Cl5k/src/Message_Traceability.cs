@@ -31,6 +31,23 @@ namespace Cl5k
             byte[] btData = null;
             return btData;
         }
+
+        /// <summary>
+        /// Picks the builder from the scale's work type; any other work type gives null.
+        /// </summary>
+        public static byte[] MakePacket(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
+        {
+            byte[] btData = null;
+
+            switch (((Zaldetor.ScaleDevice)scaleConnect).WorkType)
+            {
+                case 2000:
+                    btData = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+            }
+
+            return btData;
+        }
     }
 
     /// <summary>
@@ -65,6 +82,22 @@ namespace Cl5k
             return btData;
         }
 
+        /// <summary>
+        /// Picks the builder from the scale's work type; any other work type gives null.
+        /// </summary>
+        public static byte[] MakePacket(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
+        {
+            byte[] btData = null;
+
+            switch (((Zaldetor.ScaleDevice)scaleConnect).WorkType)
+            {
+                case 2000:
+                    btData = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+            }
+
+            return btData;
+        }
     }
 
     /// <summary>
@@ -96,6 +129,23 @@ namespace Cl5k
         public static byte[] Make4UploadOne(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
         {
             byte[] btData = null;
+            return btData;
+        }
+
+        /// <summary>
+        /// Picks the builder from the scale's work type; any other work type gives null.
+        /// </summary>
+        public static byte[] MakePacket(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
+        {
+            byte[] btData = null;
+
+            switch (((Zaldetor.ScaleDevice)scaleConnect).WorkType)
+            {
+                case 2000:
+                    btData = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+            }
+
             return btData;
         }
     }

@@ -71,5 +71,25 @@ namespace Cl5k
 
             return arrResult;
         }
+
+        /// <summary>
+        /// Picks the builder from the scale's work type; any other work type gives null.
+        /// </summary>
+        public static Byte[] MakePacket(int nLanguage, IConnect scaleConnect, IData sendData, ref int nResult)
+        {
+            Byte[] arrResult = null;
+
+            switch (((ScaleDevice)scaleConnect).WorkType)
+            {
+                case 2000:
+                    arrResult = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+                case 5001:
+                    arrResult = Make4Delete(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+            }
+
+            return arrResult;
+        }
     } 
 }

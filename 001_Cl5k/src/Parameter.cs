@@ -185,19 +185,19 @@ namespace Cl5k
         {
             UInt32 nRst = nValue;
 
-            if (Zaldetor.Scale.Data.Structure.dicParameterList.ContainsKey((ushort)nID))
+            if (Zaldetor.Scale.Data.Structure.PARAMETER_DATA.dicParameterList.ContainsKey((ushort)nID))
             {
-                if (Zaldetor.Scale.Data.Structure.dicParameterList[(ushort)nID].bBitFlag == (byte)Zaldetor.Scale.Data.Structure.PARAMETER_DATA.FLAGTYPE.BIT8 ||
-                    Zaldetor.Scale.Data.Structure.dicParameterList[(ushort)nID].bBitFlag == (byte)Zaldetor.Scale.Data.Structure.PARAMETER_DATA.FLAGTYPE.BIT32)
+                if (Zaldetor.Scale.Data.Structure.PARAMETER_DATA.dicParameterList[(ushort)nID].bBitFlag == (byte)Zaldetor.Scale.Data.Structure.PARAMETER_DATA.FLAGTYPE.BIT8 ||
+                    Zaldetor.Scale.Data.Structure.PARAMETER_DATA.dicParameterList[(ushort)nID].bBitFlag == (byte)Zaldetor.Scale.Data.Structure.PARAMETER_DATA.FLAGTYPE.BIT32)
                 {
                     UInt32 nTemp = nValue;
                     UInt32 nMask = UInt32.MaxValue;
 
                     // Shifts the field so that its lowest bit lands at bit 0. For example, with
                     // start bit 7 and count 3 the shift is 5, so 0xE0 gives 7.
-                    nTemp >>= (Zaldetor.Scale.Data.Structure.dicParameterList[(ushort)nID].bStartBit + 1 - Zaldetor.Scale.Data.Structure.dicParameterList[(ushort)nID].bCountBit);
+                    nTemp >>= (Zaldetor.Scale.Data.Structure.PARAMETER_DATA.dicParameterList[(ushort)nID].bStartBit + 1 - Zaldetor.Scale.Data.Structure.PARAMETER_DATA.dicParameterList[(ushort)nID].bCountBit);
                     // Builds a mask of bCountBit low one-bits.
-                    nMask <<= Zaldetor.Scale.Data.Structure.dicParameterList[(ushort)nID].bCountBit;
+                    nMask <<= Zaldetor.Scale.Data.Structure.PARAMETER_DATA.dicParameterList[(ushort)nID].bCountBit;
                     nMask = ~nMask;
 
                     nRst = nTemp & nMask;
@@ -205,6 +205,23 @@ namespace Cl5k
             }
 
             return nRst;
+        }
+
+        /// <summary>
+        /// Picks the builder from the scale's work type; any other work type gives null.
+        /// </summary>
+        public static byte[] MakePacket(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
+        {
+            byte[] btrst = null;
+
+            switch (((Zaldetor.ScaleDevice)scaleConnect).WorkType)
+            {
+                case 5001:
+                    btrst = Make4Delete(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+            }
+
+            return btrst;
         }
     }
 }

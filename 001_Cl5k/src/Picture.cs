@@ -73,5 +73,34 @@ namespace Cl5k
             Zaldetor.Scale.Data.Structure.Depart structureTare = new Zaldetor.Scale.Data.Structure.Depart();
             return structureTare;
         }
+
+        /// <summary>
+        /// Picks the builder from the scale's work type; any other work type gives null.
+        /// </summary>
+        public static byte[] MakePacket(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
+        {
+            byte[] btData = null;
+
+            switch (((Zaldetor.ScaleDevice)scaleConnect).WorkType)
+            {
+                case 1000:
+                    btData = Make4Download(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+                case 2000:
+                    btData = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+                case 2001:
+                    btData = Make4Upload(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+                case 5000:
+                    btData = Make4DeleteOne(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+                case 5001:
+                    btData = Make4Delete(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+            }
+
+            return btData;
+        }
     }
 }

@@ -286,5 +286,21 @@ namespace Cl5k
 		}
 
 
+		/// <summary>
+		/// Picks the builder from the scale's work type; any other work type gives null.
+		/// </summary>
+		public static byte[] MakePacket(int nLanguage, ZaldetorLib.IConnect scaleConnect, ZaldetorLib.Scale.Data.IData sendData, ref int nResult)
+		{
+			byte[] btCommand = null;
+
+			switch (((ZaldetorLib.ScaleDevice)scaleConnect).WorkType)
+			{
+				case 5000:
+					btCommand = Make4DeleteOne(nLanguage, scaleConnect, sendData, ref nResult);
+					break;
+			}
+
+			return btCommand;
+		}
 	}
 }

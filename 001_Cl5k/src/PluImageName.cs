@@ -7,8 +7,30 @@ namespace Cl5k
     {
         private static int UserLevel { get { return Zaldetor.LibConfig.Instance.UserLevel; } }
 
-        private static Dictionary<int, Zaldetor.FieldInfo> PluSchema { get { return Zaldetor.LibConfig.Instance.GetTableSchema((int)Cl5k.Language.DataType.PLU); } }
+        private static Dictionary<int, Zaldetor.FieldInfo> PluSchema { get { return Zaldetor.LibConfig.Instance.GetTableSchema((int)DataCtrl.ETable.Plu); } }
         
+        /// <summary>
+        /// Asks for the picture file of one PLU: "R02A" with the PLU in 6 hex digits and the
+        /// department in 2, then LF. The scale answers with "W02A".
+        /// </summary>
+        public static byte[] Make4UploadOne(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
+        {
+            byte[] btCommand = null;
+            byte[] btTemp = null;
+
+            Zaldetor.Scale.Data.Structure.Plu_ImageName csImageName = (Zaldetor.Scale.Data.Structure.Plu_ImageName)sendData;
+
+            string strSend = string.Format("R02A{0:X6},{1:X2}", csImageName.nPLU, csImageName.nDepart);
+            btTemp = Zaldetor.Scale.Language.GetBufferAsCodePage(strSend, nLanguage);
+            btCommand = new byte[btTemp.Length + 1];
+            Buffer.BlockCopy(btTemp, 0, btCommand, 0, btTemp.Length);
+            btCommand[btTemp.Length] = Zaldetor.SpecialCharacter.LF;
+
+            nResult = Zaldetor.ZALDETORResult.DATA_SENDING;
+
+            return btCommand;
+        }
+
         /// <summary>
         /// Copies one PLU field into clResult. It always returns 1, and ids not handled below are
         /// ignored.
@@ -57,6 +79,23 @@ namespace Cl5k
             }
 
             return cChangeState;
+        }
+
+        /// <summary>
+        /// Picks the builder from the scale's work type; any other work type gives null.
+        /// </summary>
+        public static byte[] MakePacket(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
+        {
+            byte[] btCommand = null;
+
+            switch (((Zaldetor.ScaleDevice)scaleConnect).WorkType)
+            {
+                case 2000:
+                    btCommand = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+            }
+
+            return btCommand;
         }
     }
 }

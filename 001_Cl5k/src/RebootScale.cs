@@ -22,5 +22,22 @@ namespace Cl5k
 
 			return btCommand;
 		}
+
+		/// <summary>
+		/// Picks the builder from the scale's work type; any other work type gives null.
+		/// </summary>
+		public static byte[] MakePacket(int nLanguage, ZaldetorLib.IConnect scaleConnect, ZaldetorLib.Scale.Data.IData sendData, ref int nResult)
+		{
+			byte[] btCommand = null;
+
+			switch (((ZaldetorLib.ScaleDevice)scaleConnect).WorkType)
+			{
+				case 1000:
+					btCommand = Make4Download(nLanguage, scaleConnect, sendData, ref nResult);
+					break;
+			}
+
+			return btCommand;
+		}
 	}
 }

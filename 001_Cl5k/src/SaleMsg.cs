@@ -43,5 +43,25 @@ namespace Cl5k
 
             return btrst;
         }
+
+        /// <summary>
+        /// Picks the builder from the scale's work type; any other work type gives null.
+        /// </summary>
+        public static byte[] MakePacket(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
+        {
+            byte[] btrst = null;
+
+            switch (((Zaldetor.ScaleDevice)scaleConnect).WorkType)
+            {
+                case 2000:
+                    btrst = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+                case 5001:
+                    btrst = Make4Delete(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+            }
+
+            return btrst;
+        }
     }
 }

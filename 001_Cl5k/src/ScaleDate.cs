@@ -144,9 +144,6 @@ namespace Cl5k
                                 nCommState = nData;
                                 break;
                         }
-
-                        // nNo ends as 0 even on ACK, which overwrites the 1 set above.
-                        dateInfo.nNo = 0;
                         break;
 
                     // Any status byte other than ACK or NACK is treated as STATE_NO_CONFIG.
@@ -160,6 +157,17 @@ namespace Cl5k
         }
 
         /// <summary>
+        /// Joins the reply's pieces in the scale's buffer, as Key does for its replies: 1 once
+        /// the ending LF is there, 8 before it, 0 on overflow.
+        /// </summary>
+        public static int CheckRecvPacket(Byte[] btRecvBuffer, int nRecvSize, ref IConnect scaleConnect)
+        {
+            int nDataPosition = 0;
+
+            return Key.CheckRecvPacket(btRecvBuffer, nRecvSize, ref nDataPosition, ref scaleConnect);
+        }
+
+        /// <summary>
         /// Returns an empty Depart, not date data, and ignores its inputs.
         /// </summary>
         public static IData Interprete4Delete(int nLanguage, IConnect scaleConnect, Byte[] btRecvBuffer, int nRecvSize, ref int nResult)
@@ -167,6 +175,29 @@ namespace Cl5k
             Zaldetor.Scale.Data.Structure.Depart departInfo = new Zaldetor.Scale.Data.Structure.Depart();
 
             return departInfo;
+        }
+
+        /// <summary>
+        /// Picks the builder from the scale's work type; any other work type gives null.
+        /// </summary>
+        public static Byte[] MakePacket(int nLanguage, IConnect scaleConnect, IData sendData, ref int nResult)
+        {
+            Byte[] arrResult = null;
+
+            switch (((ScaleDevice)scaleConnect).WorkType)
+            {
+                case 2000:
+                    arrResult = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+                case 5000:
+                    arrResult = Make4DeleteOne(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+                case 5001:
+                    arrResult = Make4Delete(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+            }
+
+            return arrResult;
         }
     } 
 }

@@ -82,6 +82,38 @@ namespace Cl5k
         }
 
         /// <summary>
+        /// The frames for these models are not given here: each builder returns null and leaves
+        /// nResult unchanged, as Make4UploadOne does.
+        /// </summary>
+        public static byte[] Make4UploadToLP17(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
+        {
+            byte[] btrst = null;
+
+            return btrst;
+        }
+
+        public static byte[] Make4UploadToPOSCALE(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
+        {
+            byte[] btrst = null;
+
+            return btrst;
+        }
+
+        public static byte[] Make4UploadToCL5K(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
+        {
+            byte[] btrst = null;
+
+            return btrst;
+        }
+
+        public static byte[] Make4UploadRemainData(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
+        {
+            byte[] btrst = null;
+
+            return btrst;
+        }
+
+        /// <summary>
         /// Chooses the frame builder from the scale model reported by GetSubData. For an unlisted
         /// model it returns null and leaves nResult unchanged.
         /// </summary>
@@ -181,6 +213,26 @@ namespace Cl5k
                 }
             }
             return result;
+        }
+
+        /// <summary>
+        /// Picks the builder from the scale's work type; any other work type gives null.
+        /// </summary>
+        public static byte[] MakePacket(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
+        {
+            byte[] btrst = null;
+
+            switch (((Zaldetor.ScaleDevice)scaleConnect).WorkType)
+            {
+                case 2000:
+                    btrst = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+                case 2001:
+                    btrst = Make4Upload(nLanguage, scaleConnect, sendData, ref nResult);
+                    break;
+            }
+
+            return btrst;
         }
     }
 }

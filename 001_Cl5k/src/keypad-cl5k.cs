@@ -1693,6 +1693,46 @@ namespace Cl5k
         }
 
         /// <summary>
+        /// Appends one received piece to the scale's shared buffer and returns 1 once the reply's
+        /// ending LF is there, with nDataPosition just after its ':'; 8 while it is incomplete;
+        /// 0, with the buffer cleared, when the piece would overflow it. A piece that comes after
+        /// a whole reply starts the next one.
+        /// </summary>
+        public static int CheckRecvPacket(byte[] bArrRecvBuffer, int nRecvSize, ref int nDataPosition, ref IConnect scaleConnect)
+        {
+            ScaleDevice scale = (ScaleDevice)scaleConnect;
+            byte[] m_arrRecvBuffer = scale.m_arrRecvBuffer;
+            int nRecvCurSize = scale.m_nRecvCurSize;
+
+            // A new reply starts on a clean buffer, since the readers search the whole array.
+            if (nRecvCurSize == 0 || m_arrRecvBuffer[nRecvCurSize - 1] == SpecialCharacter.LF)
+            {
+                Array.Clear(m_arrRecvBuffer, 0, m_arrRecvBuffer.Length);
+                nRecvCurSize = 0;
+            }
+
+            if (nRecvSize > bArrRecvBuffer.Length || nRecvSize > m_arrRecvBuffer.Length - nRecvCurSize)
+            {
+                Array.Clear(m_arrRecvBuffer, 0, m_arrRecvBuffer.Length);
+                scale.m_nRecvCurSize = 0;
+                return 0;
+            }
+
+            Array.Copy(bArrRecvBuffer, 0, m_arrRecvBuffer, nRecvCurSize, nRecvSize);
+            nRecvCurSize += nRecvSize;
+            scale.m_nRecvCurSize = nRecvCurSize;
+
+            if (nRecvCurSize == 0 || m_arrRecvBuffer[nRecvCurSize - 1] != SpecialCharacter.LF)
+            {
+                return 8;
+            }
+
+            nDataPosition = RecvHandler.GetDataPosition(m_arrRecvBuffer, nRecvCurSize);
+
+            return 1;
+        }
+
+        /// <summary>
         /// Picks the builder from the scale's work type: 1000, 5000 and 5001 send, and 2000
         /// requests. Other work types, and connections of a kind other than 1 or 2, return null.
         /// </summary>
@@ -1757,6 +1797,24 @@ namespace Cl5k
         }
 
         #region Transfer
+
+        /// <summary>
+        /// The packets of the older keypad data (code 3) are not given here: these builders return
+        /// null, as Make4UploadOne does.
+        /// </summary>
+        public static byte[] Make4Download(int nLanguage, IConnect scaleConnect, IData sendData, ref int nResult)
+        {
+            byte[] bArrPack = null;
+
+            return bArrPack;
+        }
+
+        public static byte[] Make4Upload(int nLanguage, IConnect scaleConnect, IData sendData, ref int nResult)
+        {
+            byte[] bArrPack = null;
+
+            return bArrPack;
+        }
 
         public static byte[] Make4UploadOne(int nLanguage, IConnect scaleConnect, IData sendData, ref int nResult)
         {
@@ -1975,6 +2033,17 @@ namespace Cl5k
                     nResult = 1;
                 }
             }
+
+            return oldKey;
+        }
+
+        /// <summary>
+        /// Answers a reply to an upload that is not a keypad V2 transfer. Its format is not given
+        /// here, so it returns the empty record, as Interprete4Delete does before it reads.
+        /// </summary>
+        public static IData Interprete4Upload(int nLanguage, byte[] btNowBuffer, int nNowSize, ref IConnect scaleConnect, ref int nResult, ref int nCommState)
+        {
+            Zaldetor.Scale.Data.Structure.Key oldKey = new Zaldetor.Scale.Data.Structure.Key();
 
             return oldKey;
         }

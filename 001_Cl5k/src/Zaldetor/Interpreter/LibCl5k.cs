@@ -4,6 +4,7 @@ using System.Text;
 
 using Zaldetor;
 using Zaldetor.Scale;
+using Zaldetor.Scale.Data;
 using Zaldetor.Scale.Data.Join;
 using Zaldetor.Scale.Data.Structure;
 
@@ -19,7 +20,7 @@ namespace Zaldetor.Interpreter
     {
         #region Private Members
 
-        private ScaleConfig     scalecfgGenerator=null;
+        private Cl5k.ScaleConfig     scalecfgGenerator=null;
         private Scanner         scannerGenerator=null;
         private Label           labelGenerator=null;
 
@@ -35,7 +36,7 @@ namespace Zaldetor.Interpreter
         {
             dataSchema = LibConfig.Instance;
 
-            scalecfgGenerator = new ScaleConfig(dataSchema.UserLevel);
+            scalecfgGenerator = new Cl5k.ScaleConfig(dataSchema.UserLevel);
             scannerGenerator = new Scanner(dataSchema.UserLevel);
             labelGenerator = new Label(dataSchema.UserLevel);
 
@@ -310,8 +311,8 @@ namespace Zaldetor.Interpreter
         {
             int nErrorCode = -1;
 
-            // The length check allows 6 bytes, but the read goes up to index 6, which needs 7.
-            if (bArrData != null && bArrData.Length >= 6)
+            // The read goes up to index 6, so the reply needs 7 bytes.
+            if (bArrData != null && bArrData.Length >= 7)
             {
                 // Only a reply with ":E" at offsets 3 and 4 carries an error code. A code that
                 // cannot be parsed becomes 99, and -1 means no error marker.

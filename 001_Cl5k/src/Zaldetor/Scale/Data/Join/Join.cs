@@ -1,0 +1,4 @@
+// Imported by files of the first commit; nothing in it is used yet.
+namespace Zaldetor.Scale.Data.Join
+{
+}
