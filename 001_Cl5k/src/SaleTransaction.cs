@@ -483,10 +483,10 @@ namespace Cl5k
 
                     nLoopCnt += 4;
 
-                    // Looks two bytes past the checksum value, which skips the '.' separator, for
-                    // an 'N=' tag. If it is there, nStatus stays 0 so the loop goes on, and the
+                    // Looks one byte past the checksum value, after the '.' separator, for an
+                    // 'N=' tag. If it is there, nStatus stays 0 so the loop goes on, and the
                     // data starts after the Data-number value instead of after the checksum.
-                    if (IsTagAt(bArrRecvBuffer, nLoopCnt + 2, 0x4E, 0))
+                    if (IsTagAt(bArrRecvBuffer, nLoopCnt + 1, 0x4E, 0))
                     {
                         nStatus = 0;
                     }

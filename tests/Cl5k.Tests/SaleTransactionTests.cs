@@ -145,7 +145,8 @@ namespace Cl5kTests
             writer.Write(1800u);                    // overridden price
             writer.Write(Encoding.ASCII.GetBytes("BEEF".PadRight(40, '\0')));
 
-            IData data = Read(SalePacket("33", HEADER_V3, ToArray(writer)), out int nReturn);
+            byte[] arrRecord = ToArray(writer);
+            IData data = Read(SalePacket("33", HEADER_V3, arrRecord), out int nReturn);
 
             TransactionRecordV03 sale = Assert.IsType<TransactionRecordV03>(data);
             Assert.Equal(1, nReturn);
@@ -157,6 +158,13 @@ namespace Cl5kTests
             Assert.Equal("BEEF", Encoding.ASCII.GetString(sale.bArrName1).TrimEnd('\0'));
 
             AssertAnswer(data, "C=05.");
+
+            // The header may carry a data number after the tail number; the record follows it.
+            TransactionRecordV03 numbered = Assert.IsType<TransactionRecordV03>(Read(SalePacket("33", HEADER_V3 + "N=05.", arrRecord), out nReturn));
+            Assert.Equal(1, nReturn);
+            Assert.Equal((5, 5, 0x1F4), (numbered.DataNumber, numbered.Clerk, numbered.TailNumber));
+            Assert.Equal((1234u, 1500u, 2000u, 3000u, 1800u), (numbered.nPLU, numbered.nWeight, numbered.nUnitPrice, numbered.nVolume, numbered.nOverriddenPrice));
+            Assert.Equal("BEEF", Encoding.ASCII.GetString(numbered.bArrName1).TrimEnd('\0'));
         }
 
         [Fact]
