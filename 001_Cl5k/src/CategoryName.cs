@@ -23,7 +23,7 @@ namespace Cl5k
 			int nTempState = 0;
 			int nTempNextData = 0;
 
-			Zaldetor.ScaleDevice scale = (Zaldetor.ScaleDevice)scaleConnect;
+			Zaldetor.ScaleDevice scale = scaleConnect as Zaldetor.ScaleDevice;
 
 			if (scale != null)
 			{

@@ -249,12 +249,13 @@ namespace Cl5k
 
                 case 2: // 두번째 응답
                     // The form buffer is reused when it is big enough, otherwise it is grown to at
-                    // least 4096 bytes. Bytes past the received length stay as they were, and
+                    // least 4096 bytes. Bytes past the received length are cleared, since
                     // MakeLabelFile later writes the whole buffer.
                     if (curLabel.arrFormData == null || curLabel.arrFormData.Length < btRecvBuffer.Length)
                     {
                         curLabel.arrFormData = new byte[Math.Max(4096, btRecvBuffer.Length)];
                     }
+                    Array.Clear(curLabel.arrFormData, 0, curLabel.arrFormData.Length);
                     System.Buffer.BlockCopy(btRecvBuffer, 0, curLabel.arrFormData, 0, btRecvBuffer.Length);
 
                     // Each ",{" marks an image reference, and the byte after it is taken as the

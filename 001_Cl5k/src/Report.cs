@@ -81,7 +81,8 @@ namespace Cl5k
 
 						nValueLength = btRecvBuffer.Length - nOffset;
 
-						if (btRecvBuffer.Length == nOffset + nValueLength)
+						// With no comma, the left length is negative and the dot is not looked for.
+						if (nPosChar >= 0 && btRecvBuffer.Length == nOffset + nValueLength)
 						{
 							// 소숫점의 인덱스를 구한다.
 							nPos = Array.IndexOf(btRecvBuffer, (byte)46, nOffset, nValueLength);

@@ -67,9 +67,9 @@ namespace Cl5k
 
 			int nOffset;
 			
-			// Collects the model text from the start of the payload up to LF; the bounds check
-			// runs only after the byte has already been read.
-			for (nOffset = RecvHandler.GetStartPosition(btRecvBuffer, nRecvSize); btRecvBuffer[nOffset + i] != SpecialCharacter.LF; i++)
+			// Collects the model text from the start of the payload up to LF or the end of the
+			// reply; the bounds check runs before the byte is read.
+			for (nOffset = RecvHandler.GetStartPosition(btRecvBuffer, nRecvSize); nOffset + i < nRecvSize && btRecvBuffer[nOffset + i] != SpecialCharacter.LF; i++)
 			{
 				if (nOffset + i >= nRecvSize) break; //2016.03.09 added to safe code
 
@@ -80,8 +80,8 @@ namespace Cl5k
 			byte[] btData = null;
 			string strData = "";
 			// Looks for an "r=" marker followed by two hex digits, which are parsed into nNo. For
-			// example, "r=1A" gives 26.
-			while (i < nRecvSize)
+			// example, "r=1A" gives 26. The marker and its digits must lie inside the reply.
+			while (i + 4 < nRecvSize)
 			{
 				i++;
 				if (btRecvBuffer[i] == 'r' && btRecvBuffer[i + 1] == '=')
@@ -102,12 +102,11 @@ namespace Cl5k
 			int nPos = RecvHandler.GetDataPosition(btRecvBuffer, nRecvSize);
 
 			// nResult is set to OK only when the data position falls inside the reply; an 'E' at
-			// that position means the scale reported an error.
+			// that position means the scale reported an error. Otherwise nNo keeps the "r=" number.
 			if (nPos < nRecvSize)
 			{
 				if (btRecvBuffer[nPos] != 'E')
 				{
-					csResult.nNo = ZALDETORResult.OK;
 					csResult.strName = strModel;
 				}
 				else

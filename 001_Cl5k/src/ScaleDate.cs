@@ -81,8 +81,9 @@ namespace Cl5k
                         nLength = 2;
                         bArrTemp = new Byte[nLength];
 
-                        // Reads the two hex characters after the status byte. The buffer must hold
-                        // nPos+2 bytes, and non-hex text throws.
+                        // Reads the two hex characters after the status byte. A reply that ends
+                        // before them leaves nCommState as it is, and non-hex text throws.
+                        if (nPos + nLength > nNowSize) break;
                         Buffer.BlockCopy(btNowBuffer, nPos, bArrTemp, 0, nLength); // 실 데이터의 길이
 
                         szData = Zaldetor.Scale.Language.GetStringOfBuffer(bArrTemp);
@@ -124,6 +125,7 @@ namespace Cl5k
                         nLength = 2;
                         bArrTemp = new Byte[nLength];
 
+                        if (nPos + nLength > nNowSize) break;
                         Buffer.BlockCopy(btNowBuffer, nPos, bArrTemp, 0, nLength); // 실 데이터의 길이
 
                         szData = Zaldetor.Scale.Language.GetStringOfBuffer(bArrTemp);

@@ -1572,7 +1572,7 @@ namespace Cl5k
                             }
                             break;
                         default:
-                            data = Interprete4Upload(nLanguage, bArrData, nRecvSize, ref scaleConnect, ref nResult, ref nCommState);
+                            data = Interprete4Upload(nLanguage, RecvBuffer, nRecvSize, ref scaleConnect, ref nResult, ref nCommState);
                             break;
                     }
                 }
@@ -1669,9 +1669,9 @@ namespace Cl5k
                     idx = Array.IndexOf<byte>(m_arrRecvBuffer, (byte)':') + 1;
                     keyIndex = Array.IndexOf<byte>(m_arrRecvBuffer, (byte)'L') + 1;
 
-                    // The expected size is worked out once per packet and saved, so later
-                    // fragments only compare lengths.
-                    if (nRecvExpectSize == 0 && nRecvCurSize >= idx)
+                    // The expected size is worked out once per packet, when the header up to
+                    // ':' is there, and saved, so later fragments only compare lengths.
+                    if (nRecvExpectSize == 0 && idx > 0 && nRecvCurSize >= idx)
                     {
                         byte[] pureDataSize = new byte[4];
                         string szSrc = string.Empty;

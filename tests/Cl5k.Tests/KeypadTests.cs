@@ -46,12 +46,15 @@ namespace Cl5kTests
         }
 
         /// <summary>
-        /// Feeds the answer in two pieces, the first ending inside the body, and checks that the
-        /// first only makes the host wait.
+        /// Feeds the answer in two pieces, the first ending inside the body unless nSplit says
+        /// where, and checks that the first only makes the host wait.
         /// </summary>
-        private static int AnswerInTwo(ScaleDevice scale, byte[] arrReply, out int nCommState)
+        private static int AnswerInTwo(ScaleDevice scale, byte[] arrReply, out int nCommState, int nSplit = 0)
         {
-            int nSplit = Array.IndexOf(arrReply, (byte)':') + 1 + (arrReply.Length - Array.IndexOf(arrReply, (byte)':')) / 2;
+            if (nSplit == 0)
+            {
+                nSplit = Array.IndexOf(arrReply, (byte)':') + 1 + (arrReply.Length - Array.IndexOf(arrReply, (byte)':')) / 2;
+            }
 
             Assert.Equal(8, Answer(scale, arrReply.Take(nSplit).ToArray(), out nCommState));
             Assert.Equal(0, nCommState);
@@ -193,9 +196,9 @@ namespace Cl5kTests
             SerializableKeyData[] keys = Keys(128);
             int nCommState;
 
-            // Categories: code 1 is there, code 2 is not.
+            // Categories: code 1 is there, code 2 is not. The first piece ends before the header's ':'.
             Assert.Equal(Bytes.Line("R32F08,0001"), Request(scale, recv));
-            Assert.Equal(1, AnswerInTwo(scale, Bytes.Frame("W32F08,001L0018:", "B=1.P=05.FruitQ=05.f.bmp"), out nCommState));
+            Assert.Equal(1, AnswerInTwo(scale, Bytes.Frame("W32F08,001L0018:", "B=1.P=05.FruitQ=05.f.bmp"), out nCommState, 8));
             Assert.Equal(-101, nCommState);
             scale.SendCountInOneStep++;
             Assert.Equal(Bytes.Line("R32F08,0002"), Request(scale, recv));

@@ -238,6 +238,11 @@ namespace Cl5kTests
             Assert.Null(Read(SalePacket("22", HEADER, arrRecord), out nReturn));
             Assert.Equal(0, nReturn);
 
+            // A packet cut short in its header, or that lacks a field's marker, gives null too.
+            Assert.Null(Read(Bytes.Ascii("i0"), out nReturn));
+            Assert.Null(Read(Bytes.Ascii("i00F07"), out nReturn));
+            Assert.Null(Read(Bytes.Ascii("i00F070,03"), out nReturn));
+
             // A record too short for its protocol is read for its header only.
             TransactionRecordV01 sale = Assert.IsType<TransactionRecordV01>(Read(SalePacket("03", HEADER, new byte[54]), out nReturn));
             Assert.Equal(0, nReturn);

@@ -90,7 +90,7 @@ namespace Zaldetor.Interpreter
                             // over the byte that comes before the data.
                             nTempIndex++;
 
-                            if (nPart == 0) // Commnand and SubCommand
+                            if (nPart == 0 && nTempIndex + 2 <= bArrRecvBuffer.Length) // Commnand and SubCommand
                             {
                                 Array.Clear(bArrTemp, 0, bArrTemp.Length);
 
@@ -104,10 +104,10 @@ namespace Zaldetor.Interpreter
                                 nPart++;
                             }
 
-                            // Each part is parsed only when its marker is present. A missing
-                            // marker leaves nPart where it is, and the loop goes on one byte at a
-                            // time.
-                            if (nPart == 1 && bArrRecvBuffer[nTempIndex] == Convert.ToByte('F')) // special code
+                            // Each part is parsed only when its marker and its digits are inside
+                            // the packet. Otherwise nPart stays where it is, and the loop goes on
+                            // one byte at a time.
+                            if (nPart == 1 && nTempIndex + 4 <= bArrRecvBuffer.Length && bArrRecvBuffer[nTempIndex] == Convert.ToByte('F')) // special code
                             {
                                 nTempIndex++;
 
@@ -123,7 +123,7 @@ namespace Zaldetor.Interpreter
                                 nPart++;
                             }
 
-                            if (nPart == 2 && bArrRecvBuffer[nTempIndex] == Convert.ToByte(',')) // Length
+                            if (nPart == 2 && nTempIndex + 3 <= bArrRecvBuffer.Length && bArrRecvBuffer[nTempIndex] == Convert.ToByte(',')) // Length
                             {
                                 nTempIndex++;
 
@@ -139,7 +139,7 @@ namespace Zaldetor.Interpreter
                                 nPart++;
                             }
 
-                            if (nPart == 3 && bArrRecvBuffer[nTempIndex] == Convert.ToByte('L')) // check sum
+                            if (nPart == 3 && nTempIndex + 4 <= bArrRecvBuffer.Length && bArrRecvBuffer[nTempIndex] == Convert.ToByte('L')) // check sum
                             {
                                 nTempIndex++;
 
@@ -200,7 +200,11 @@ namespace Zaldetor.Interpreter
                             switch (Ret3)
                             {
                                 case (int)E_SYSTEM_KIND.TRANSACTION:
-                                    returnData = SaleTransaction.RecvPacket(bArrRealData, Ret4, out nReturn);
+                                    // A packet that ends before its data has none to read.
+                                    if (bArrRealData != null)
+                                    {
+                                        returnData = SaleTransaction.RecvPacket(bArrRealData, Ret4, out nReturn);
+                                    }
                                     break;
 
                                 case (int)E_SYSTEM_KIND.HARDWARE_INFO:
