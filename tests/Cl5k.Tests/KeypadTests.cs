@@ -196,7 +196,8 @@ namespace Cl5kTests
             SerializableKeyData[] keys = Keys(128);
             int nCommState;
 
-            // Categories: code 1 is there, code 2 is not. The first piece ends before the header's ':'.
+            // Categories: code 1 is there, code 2 is not. The first piece ends before the
+            // header's ':'.
             Assert.Equal(Bytes.Line("R32F08,0001"), Request(scale, recv));
             Assert.Equal(1, AnswerInTwo(scale, Bytes.Frame("W32F08,001L0018:", "B=1.P=05.FruitQ=05.f.bmp"), out nCommState, 8));
             Assert.Equal(-101, nCommState);
