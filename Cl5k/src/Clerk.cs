@@ -2,6 +2,7 @@ namespace Cl5k
 {
     using Zaldetor;
     using Zaldetor.Elm;
+    using Zaldetor.Scale;
     using Zaldetor.Scale.Data;
     using Zaldetor.Util;
 
@@ -13,16 +14,15 @@ namespace Cl5k
         /// </summary>
         private static int ChangeStateForUploadAll(int nCommState)
         {
-            int num = nCommState;
             switch (nCommState)
             {
-                case 1:
-                    return -101;
+                case CommStateHandler.STATE_READY:
+                    return CommStateHandler.STATE_UPLOAD;
 
-                case -99:
-                    return 1;
+                case CommStateHandler.STATE_CONTINUE:
+                    return CommStateHandler.STATE_UPLOAD_EXIST_NEXT_SEND_DATA;
             }
-            return num;
+            return nCommState;
         }
 
         public static byte[] Make4UploadOne(int nLanguage, IConnect scaleConnect, IData sendData, ref int nResult)
@@ -40,7 +40,7 @@ namespace Cl5k
 
             switch (((ScaleDevice)scaleConnect).WorkType)
             {
-                case 2000:
+                case CommStateHandler.POPUP_UPLOAD:
                     buffer = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
                     break;
             }

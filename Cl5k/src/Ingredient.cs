@@ -61,7 +61,7 @@ namespace Cl5k
 
 			switch (((ZaldetorLib.ScaleDevice)scaleConnect).WorkType)
 			{
-				case 2000:
+				case CommStateHandler.POPUP_UPLOAD:
 					btCommand = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
 					break;
 				case 5001:

@@ -197,16 +197,16 @@ namespace Cl5k
 
 			switch (((ZaldetorLib.ScaleDevice)scaleConnect).WorkType)
 			{
-				case 1000:
+				case CommStateHandler.POPUP_DOWNLOAD:
 					btCommand = Make4Download(nLanguage, scaleConnect, sendData, ref nResult);
 					break;
-				case 2000:
+				case CommStateHandler.POPUP_UPLOAD:
 					btCommand = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
 					break;
-				case 2001:
+				case CommStateHandler.POPUP_ALLUPLOAD:
 					btCommand = Make4Upload(nLanguage, scaleConnect, sendData, ref nResult);
 					break;
-				case 5000:
+				case CommStateHandler.POPUP_DELETE:
 					btCommand = Make4DeleteOne(nLanguage, scaleConnect, sendData, ref nResult);
 					break;
 			}

@@ -81,7 +81,7 @@ namespace Cl5k
 
             switch (((ScaleDevice)scaleConnect).WorkType)
             {
-                case 2000:
+                case CommStateHandler.POPUP_UPLOAD:
                     arrResult = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
                     break;
                 case 5001:

@@ -83,16 +83,16 @@ namespace Cl5k
 
             switch (((Zaldetor.ScaleDevice)scaleConnect).WorkType)
             {
-                case 1000:
+                case Zaldetor.Scale.CommStateHandler.POPUP_DOWNLOAD:
                     btData = Make4Download(nLanguage, scaleConnect, sendData, ref nResult);
                     break;
-                case 2000:
+                case Zaldetor.Scale.CommStateHandler.POPUP_UPLOAD:
                     btData = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
                     break;
-                case 2001:
+                case Zaldetor.Scale.CommStateHandler.POPUP_ALLUPLOAD:
                     btData = Make4Upload(nLanguage, scaleConnect, sendData, ref nResult);
                     break;
-                case 5000:
+                case Zaldetor.Scale.CommStateHandler.POPUP_DELETE:
                     btData = Make4DeleteOne(nLanguage, scaleConnect, sendData, ref nResult);
                     break;
                 case 5001:

@@ -295,7 +295,7 @@ namespace Cl5k
 
 			switch (((ZaldetorLib.ScaleDevice)scaleConnect).WorkType)
 			{
-				case 5000:
+				case CommStateHandler.POPUP_DELETE:
 					btCommand = Make4DeleteOne(nLanguage, scaleConnect, sendData, ref nResult);
 					break;
 			}

@@ -32,7 +32,7 @@ namespace Cl5k
 
 			switch (((ZaldetorLib.ScaleDevice)scaleConnect).WorkType)
 			{
-				case 1000:
+				case CommStateHandler.POPUP_DOWNLOAD:
 					btCommand = Make4Download(nLanguage, scaleConnect, sendData, ref nResult);
 					break;
 			}

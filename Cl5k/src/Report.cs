@@ -134,10 +134,10 @@ namespace Cl5k
 
 			switch (((ZaldetorLib.ScaleDevice)scaleConnect).WorkType)
 			{
-				case 2000:
+				case CommStateHandler.POPUP_UPLOAD:
 					btCommand = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
 					break;
-				case 5000:
+				case CommStateHandler.POPUP_DELETE:
 					btCommand = Make4DeleteOne(nLanguage, scaleConnect, sendData, ref nResult);
 					break;
 				case 5001:

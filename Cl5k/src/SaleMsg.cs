@@ -53,7 +53,7 @@ namespace Cl5k
 
             switch (((Zaldetor.ScaleDevice)scaleConnect).WorkType)
             {
-                case 2000:
+                case Zaldetor.Scale.CommStateHandler.POPUP_UPLOAD:
                     btrst = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
                     break;
                 case 5001:

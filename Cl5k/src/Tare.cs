@@ -51,7 +51,7 @@ namespace Cl5k
 
             switch (((Zaldetor.ScaleDevice)scaleConnect).WorkType)
             {
-                case 2000:
+                case Zaldetor.Scale.CommStateHandler.POPUP_UPLOAD:
                     btData = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
                     break;
                 case 5001:

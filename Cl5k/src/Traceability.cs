@@ -48,7 +48,7 @@ namespace Cl5k
 
 			switch (((ZaldetorLib.ScaleDevice)scaleConnect).WorkType)
 			{
-				case 2000:
+				case CommStateHandler.POPUP_UPLOAD:
 					btCommand = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
 					break;
 			}

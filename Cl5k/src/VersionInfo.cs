@@ -224,10 +224,10 @@ namespace Cl5k
 
             switch (((Zaldetor.ScaleDevice)scaleConnect).WorkType)
             {
-                case 2000:
+                case Zaldetor.Scale.CommStateHandler.POPUP_UPLOAD:
                     btrst = Make4UploadOne(nLanguage, scaleConnect, sendData, ref nResult);
                     break;
-                case 2001:
+                case Zaldetor.Scale.CommStateHandler.POPUP_ALLUPLOAD:
                     btrst = Make4Upload(nLanguage, scaleConnect, sendData, ref nResult);
                     break;
             }

@@ -1641,8 +1641,8 @@ namespace Cl5k
             // stored and 8 is returned.
             switch (nWorkType)
             {
-                case 2000:
-                case 2001:
+                case CommStateHandler.POPUP_UPLOAD:
+                case CommStateHandler.POPUP_ALLUPLOAD:
                 case 2002:
                     switch (m_arrRecvBuffer[0])
                     {
@@ -1751,12 +1751,12 @@ namespace Cl5k
 
             switch (nWorkType)
             {
-                case 1000:
-                case 5000:
+                case CommStateHandler.POPUP_DOWNLOAD:
+                case CommStateHandler.POPUP_DELETE:
                 case 5001:
                     PacketByte = GetSendPacket(nLanguage, scaleConnect, sendData, ref nResult);
                     break;
-                case 2000:
+                case CommStateHandler.POPUP_UPLOAD:
                     PacketByte = GetRecvPacket(nLanguage, scaleConnect, sendData, ref nResult);
                     break;
             }
@@ -1780,14 +1780,14 @@ namespace Cl5k
 
             switch (nWorkType)
             {
-                case 1000:
+                case CommStateHandler.POPUP_DOWNLOAD:
                     data = Interprete4Download(nLanguage, btRecvBuffer, nRecvSize, ref scaleConnect, ref nResult, ref nCommState);
                     break;
-                case 2000:
-                case 2001:
+                case CommStateHandler.POPUP_UPLOAD:
+                case CommStateHandler.POPUP_ALLUPLOAD:
                     data = GetRecvData(nLanguage, btRecvBuffer, nRecvSize, ref scaleConnect, ref nResult, ref nCommState);
                     break;
-                case 5000:
+                case CommStateHandler.POPUP_DELETE:
                 case 5001:
                     data = Interprete4Delete(nLanguage, scaleConnect, btRecvBuffer, nRecvSize, ref nResult, ref nCommState);
                     break;
