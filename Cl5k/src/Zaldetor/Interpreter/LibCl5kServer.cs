@@ -46,9 +46,9 @@ namespace Zaldetor.Interpreter
             Byte[] bArrTemp = new Byte[2];
             String szData = String.Empty;
 
-            int Ret2 = 0;
-            int Ret3 = 0;
-            int Ret4 = 0;
+            int nCommand = 0;
+            int nSystemKind = 0;
+            int nDataType = 0;
 
             INTERKIND InterKind = INTERKIND.NONE;
 
@@ -82,7 +82,7 @@ namespace Zaldetor.Interpreter
                         InterKind = INTERKIND.INTERFACE;
 
                         // The fields are parsed in order: 'i', command (2 hex), 'F' with sub-kind
-                        // (3 hex), ',' with length (2 hex), 'L' with checksum (3 hex), and then
+                        // (3 hex), ',' with data type (2 hex), 'L' with length (3 hex), and then
                         // the data.
                         while (nTempIndex < bArrRecvBuffer.Length)
                         {
@@ -94,11 +94,11 @@ namespace Zaldetor.Interpreter
                             {
                                 Array.Clear(bArrTemp, 0, bArrTemp.Length);
 
-                                Buffer.BlockCopy(bArrRecvBuffer, (int)(nTempIndex), bArrTemp, 0, 2);
+                                Buffer.BlockCopy(bArrRecvBuffer, nTempIndex, bArrTemp, 0, 2);
 
                                 szData = Encoding.Default.GetString(bArrTemp);
 
-                                Ret2 = szData.ConvertHexStringTo<int>(0);
+                                nCommand = szData.ConvertHexStringTo<int>(0);
 
                                 nTempIndex += 2;
                                 nPart++;
@@ -113,43 +113,43 @@ namespace Zaldetor.Interpreter
 
                                 arrTemp = new Byte[3];
 
-                                Buffer.BlockCopy(bArrRecvBuffer, (int)(nTempIndex), arrTemp, 0, 3);
+                                Buffer.BlockCopy(bArrRecvBuffer, nTempIndex, arrTemp, 0, 3);
 
                                 szData = Encoding.Default.GetString(arrTemp);
 
-                                Ret3 = szData.ConvertHexStringTo<int>(0);
+                                nSystemKind = szData.ConvertHexStringTo<int>(0);
 
                                 nTempIndex += 3;
                                 nPart++;
                             }
 
-                            if (nPart == 2 && nTempIndex + 3 <= bArrRecvBuffer.Length && bArrRecvBuffer[nTempIndex] == Convert.ToByte(',')) // Length
+                            if (nPart == 2 && nTempIndex + 3 <= bArrRecvBuffer.Length && bArrRecvBuffer[nTempIndex] == Convert.ToByte(',')) // Data type
                             {
                                 nTempIndex++;
 
                                 Array.Clear(bArrTemp, 0, bArrTemp.Length);
 
-                                Buffer.BlockCopy(bArrRecvBuffer, (int)(nTempIndex), bArrTemp, 0, 2);
+                                Buffer.BlockCopy(bArrRecvBuffer, nTempIndex, bArrTemp, 0, 2);
 
                                 szData = Encoding.Default.GetString(bArrTemp);
 
-                                Ret4 = szData.ConvertHexStringTo<int>(0);
+                                nDataType = szData.ConvertHexStringTo<int>(0);
 
                                 nTempIndex += 2;
                                 nPart++;
                             }
 
-                            if (nPart == 3 && nTempIndex + 4 <= bArrRecvBuffer.Length && bArrRecvBuffer[nTempIndex] == Convert.ToByte('L')) // check sum
+                            if (nPart == 3 && nTempIndex + 4 <= bArrRecvBuffer.Length && bArrRecvBuffer[nTempIndex] == Convert.ToByte('L')) // Length
                             {
                                 nTempIndex++;
 
                                 arrTemp = new Byte[3];
 
-                                Buffer.BlockCopy(bArrRecvBuffer, (int)(nTempIndex), arrTemp, 0, 3);
+                                Buffer.BlockCopy(bArrRecvBuffer, nTempIndex, arrTemp, 0, 3);
 
                                 szData = Encoding.Default.GetString(arrTemp);
 
-                                // The header checksum is parsed, but its value is not used.
+                                // The length is parsed, but its value is not used.
                                 szData.ConvertHexStringTo<int>(0);
 
                                 nTempIndex += 3;
@@ -160,7 +160,7 @@ namespace Zaldetor.Interpreter
                             {
                                 // Stops when fewer than 2 bytes remain, so bArrRealData stays
                                 // null.
-                                if (nTempIndex >= (int)(bArrRecvBuffer.Length - 2))
+                                if (nTempIndex >= bArrRecvBuffer.Length - 2)
                                 {
                                     break;
                                 }
@@ -193,17 +193,17 @@ namespace Zaldetor.Interpreter
             {
                 #region INTERFACE
                 case INTERKIND.INTERFACE:
-                    // Only BASE/TRANSACTION yields data. Ret4 carries the declared length in hex.
-                    switch (Ret2)
+                    // Only BASE/TRANSACTION yields data. nDataType carries the sale's protocol.
+                    switch (nCommand)
                     {
                         case (int)E_INTERFACE.BASE:
-                            switch (Ret3)
+                            switch (nSystemKind)
                             {
                                 case (int)E_SYSTEM_KIND.TRANSACTION:
                                     // A packet that ends before its data has none to read.
                                     if (bArrRealData != null)
                                     {
-                                        returnData = SaleTransaction.RecvPacket(bArrRealData, Ret4, out nReturn);
+                                        returnData = SaleTransaction.RecvPacket(bArrRealData, nDataType, out nReturn);
                                     }
                                     break;
 
