@@ -92,7 +92,6 @@ namespace Cl5k
             int nRead;
             byte[] readData = new byte[128];
 
-            int n = 0;
             byte[] arrFormNum = new byte[2];
             byte[] arrWidth = new byte[2];
             byte[] arrHeight = new byte[2];

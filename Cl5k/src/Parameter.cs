@@ -122,7 +122,7 @@ namespace Cl5k
                 case DF_ITEM_PRT_TCKWIDTH:
                 case DF_ITEM_PRT_CLBWIDTH:
                     {
-                        nTempValue = (uint)(nValue / 8);
+                        nTempValue = nValue / 8;
                         // Inverse of the width scaling, for example 304/8 = 38 gives 40. A stored
                         // value of 448 gives 60. The integer division drops any remainder.
                         nRst = (nTempValue == 56 ? (object)60 : nTempValue + 2);

@@ -7,7 +7,7 @@ namespace Cl5k
     {
         private static int UserLevel { get { return Zaldetor.LibConfig.Instance.UserLevel; } }
 
-        private static Dictionary<int, Zaldetor.FieldInfo> PluSchema { get { return Zaldetor.LibConfig.Instance.GetTableSchema((int)DataCtrl.ETable.Plu); } }
+        private static Dictionary<int, Zaldetor.FieldInfo> PluSchema { get { return Zaldetor.LibConfig.Instance.GetTableSchema(DataCtrl.ETable.Plu); } }
         
         /// <summary>
         /// Asks for the picture file of one PLU: "R02A" with the PLU in 6 hex digits and the

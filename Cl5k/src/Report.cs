@@ -101,7 +101,6 @@ namespace Cl5k
 		private static int GetLengthOfValueByDot(int nOffset, byte[] btRecvBuffer)
 		{
 			int nPos = 0;
-			int nPosDot = 0;
 			int nValueLength = 0;
 
 			int nLength = 0;

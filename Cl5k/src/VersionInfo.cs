@@ -41,7 +41,7 @@ namespace Cl5k
 
             usTest = 0;
             nStringSize = 2;
-            Buffer.BlockCopy(BitConverter.GetBytes((UInt16)usTest), 0, btSendData, nSetIndex, nStringSize);
+            Buffer.BlockCopy(BitConverter.GetBytes(usTest), 0, btSendData, nSetIndex, nStringSize);
             nSetIndex += nStringSize;
 
             // ':'

@@ -938,7 +938,7 @@ namespace Cl5k
             List<byte> bArrPack = new List<byte>();
 
             byte[] bArrPageName = System.Text.Encoding.GetEncoding(nCodePage).GetBytes(strPageName);
-            bArrPack.AddRange(System.Text.Encoding.GetEncoding(nCodePage).GetBytes(string.Format(string.Format("P={0:X2}.", bArrPageName.Length))));
+            bArrPack.AddRange(System.Text.Encoding.GetEncoding(nCodePage).GetBytes(string.Format("P={0:X2}.", bArrPageName.Length)));
             bArrPack.AddRange(bArrPageName);
 
             bArrPack.Add(CHECKSUM.GetBcc(bArrPack, 0, bArrPack.Count));
