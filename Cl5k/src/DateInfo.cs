@@ -47,14 +47,14 @@ namespace Cl5k
         {
             // Parses a date reply. nNo is 1 for success and 0 for failure. On failure strName
             // holds "W45F11:E97".
-            Zaldetor.Scale.Data.Structure.DateInfo structureTare = new Zaldetor.Scale.Data.Structure.DateInfo();
+            Zaldetor.Scale.Data.Structure.DateInfo structureDateInfo = new Zaldetor.Scale.Data.Structure.DateInfo();
 
             // Empty input returns a failure record and leaves nResult untouched.
             if (btRecvBuffer == null || nRecvSize == 0)
             {
-                structureTare.strName = string.Format("W45F11:E{0:D2}", Math.Abs(-97));
-                structureTare.nNo = 0; // no = fail
-                return structureTare;
+                structureDateInfo.strName = string.Format("W45F11:E{0:D2}", Math.Abs(-97));
+                structureDateInfo.nNo = 0; // no = fail
+                return structureDateInfo;
             }
             
             //start position 에서 \n 까지 추출
@@ -76,13 +76,13 @@ namespace Cl5k
                 // A leading 'E' in the data part marks an error reply.
                 if (btRecvBuffer[nPosition] != (int)'E')
                 {
-                    structureTare.nNo = 1;
-                    structureTare.strName = strTemp;
+                    structureDateInfo.nNo = 1;
+                    structureDateInfo.strName = strTemp;
                 }
                 else
                 {
-                    structureTare.strName = string.Format("W45F11:E{0:D2}", Math.Abs(-97));
-                    structureTare.nNo = 0;
+                    structureDateInfo.strName = string.Format("W45F11:E{0:D2}", Math.Abs(-97));
+                    structureDateInfo.nNo = 0;
                 }
 
                 // nResult is 1 for both success and error replies, so callers must check nNo.
@@ -90,20 +90,20 @@ namespace Cl5k
 
             }
 
-            return structureTare;
+            return structureDateInfo;
         }
 
         public static Zaldetor.Scale.Data.IData Interprete4Upload(int nLanguage, Zaldetor.IConnect scaleConnect, byte[] btRecvBuffer, int nRecvSize, ref int nResult)
         {
-            Zaldetor.Scale.Data.Structure.Depart structureTare = new Zaldetor.Scale.Data.Structure.Depart();
-            return structureTare;
+            Zaldetor.Scale.Data.Structure.Depart structureDepart = new Zaldetor.Scale.Data.Structure.Depart();
+            return structureDepart;
         }
 
         // 없음
         public static Zaldetor.Scale.Data.IData Interprete4Delete(int nLanguage, Zaldetor.IConnect scaleConnect, byte[] btRecvBuffer, int nRecvSize, ref int nResult)
         {
-            Zaldetor.Scale.Data.Structure.Depart structureTare = new Zaldetor.Scale.Data.Structure.Depart();
-            return structureTare;
+            Zaldetor.Scale.Data.Structure.Depart structureDepart = new Zaldetor.Scale.Data.Structure.Depart();
+            return structureDepart;
         }
     }
 }

@@ -104,9 +104,9 @@ namespace Cl5k
 			int nSendOffset = 0;
 			string strSend = "";
 
-			ZaldetorLib.Scale.Data.Structure.Nation csdepart = (ZaldetorLib.Scale.Data.Structure.Nation)sendData;
+			ZaldetorLib.Scale.Data.Structure.Nation csNation = (ZaldetorLib.Scale.Data.Structure.Nation)sendData;
 
-			if (csdepart.nNo < 1)
+			if (csNation.nNo < 1)
 			{
 				nResult = ZALDETORResult.SEND_DATA_ERROR;
 				return btCommand;
@@ -114,7 +114,7 @@ namespace Cl5k
 
 
 			// Make4Upload and Make4UploadOne build the same read request for one nation number.
-			strSend = string.Format("R31F04,{0:X4}", csdepart.nNo);
+			strSend = string.Format("R31F04,{0:X4}", csNation.nNo);
 			btTemp = ZaldetorLib.Scale.Language.GetBufferAsCodePage(strSend, nLanguage);
 			btCommand = new byte[btTemp.Length + 1];
 			Buffer.BlockCopy(btTemp, 0, btCommand, nSendOffset, btTemp.Length);
@@ -135,15 +135,15 @@ namespace Cl5k
 			int nSendOffset = 0;
 			string strSend = "";
 
-			ZaldetorLib.Scale.Data.Structure.Nation csDepart = (ZaldetorLib.Scale.Data.Structure.Nation)sendData;
+			ZaldetorLib.Scale.Data.Structure.Nation csNation = (ZaldetorLib.Scale.Data.Structure.Nation)sendData;
 
-			if (csDepart.nNo < 1)
+			if (csNation.nNo < 1)
 			{
 				nResult = ZALDETORResult.SEND_DATA_ERROR;
 				return btCommand;
 			}
 
-			strSend = string.Format("R31F04,{0:X4}", csDepart.nNo);
+			strSend = string.Format("R31F04,{0:X4}", csNation.nNo);
 			btTemp = ZaldetorLib.Scale.Language.GetBufferAsCodePage(strSend, nLanguage);
 			btCommand = new byte[btTemp.Length + 1];
 			Buffer.BlockCopy(btTemp, 0, btCommand, nSendOffset, btTemp.Length);
@@ -165,9 +165,9 @@ namespace Cl5k
 			string strSend = "";
 
 
-			ZaldetorLib.Scale.Data.Structure.Nation csdepart = (ZaldetorLib.Scale.Data.Structure.Nation)sendData;
+			ZaldetorLib.Scale.Data.Structure.Nation csNation = (ZaldetorLib.Scale.Data.Structure.Nation)sendData;
 
-			if (csdepart.nNo < 1)
+			if (csNation.nNo < 1)
 			{
 				nResult = ZALDETORResult.SEND_DATA_ERROR;
 				return btCommand;
@@ -175,7 +175,7 @@ namespace Cl5k
 
 			// The "04" after the comma is part of the fixed command text, followed by the nation
 			// number in 4 hex digits.
-			strSend = string.Format("C41F31,04{0:X4}", csdepart.nNo);
+			strSend = string.Format("C41F31,04{0:X4}", csNation.nNo);
 			btTemp = ZaldetorLib.Scale.Language.GetBufferAsCodePage(strSend, nLanguage);
 			btCommand = new byte[btTemp.Length + 1];
 			Buffer.BlockCopy(btTemp, 0, btCommand, nSendOffset, btTemp.Length);

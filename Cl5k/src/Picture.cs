@@ -55,23 +55,23 @@ namespace Cl5k
         public static Zaldetor.Scale.Data.IData Interprete4Download(int nLanguage, Zaldetor.IConnect scaleConnect, byte[] btRecvBuffer, int nRecvSize, ref int nResult)
         {
             // An empty Depart is returned with nResult left as the caller passed it.
-            Zaldetor.Scale.Data.Structure.Depart structureTare = new Zaldetor.Scale.Data.Structure.Depart();
+            Zaldetor.Scale.Data.Structure.Depart structureDepart = new Zaldetor.Scale.Data.Structure.Depart();
 
-            return structureTare;
+            return structureDepart;
         }
 
         //D45F42 제품사진 업로드
         public static Zaldetor.Scale.Data.IData Interprete4Upload(int nLanguage, Zaldetor.IConnect scaleConnect, byte[] btRecvBuffer, int nRecvSize, ref int nResult)
         {
-            Zaldetor.Scale.Data.Structure.Depart structureTare = new Zaldetor.Scale.Data.Structure.Depart();
-            return structureTare;
+            Zaldetor.Scale.Data.Structure.Depart structureDepart = new Zaldetor.Scale.Data.Structure.Depart();
+            return structureDepart;
         }
 
         //(D45F43제품내려받기요청)
         public static Zaldetor.Scale.Data.IData Interprete4Delete(int nLanguage, Zaldetor.IConnect scaleConnect, byte[] btRecvBuffer, int nRecvSize, ref int nResult)
         {
-            Zaldetor.Scale.Data.Structure.Depart structureTare = new Zaldetor.Scale.Data.Structure.Depart();
-            return structureTare;
+            Zaldetor.Scale.Data.Structure.Depart structureDepart = new Zaldetor.Scale.Data.Structure.Depart();
+            return structureDepart;
         }
 
         /// <summary>
