@@ -87,7 +87,7 @@ namespace Cl5k
             // Department numbers below 1 are rejected with -1003 and a null buffer.
             if (structureDepart.nNo < 1)
             {
-                nResult = -1003;
+                nResult = Zaldetor.ZALDETORResult.SEND_DATA_ERROR;
                 return btData;
             }
 

@@ -133,7 +133,7 @@ namespace Cl5k
 					switch (nCountry)
 					{
 						case LanguageCode.KOREA:
-							if (nScaleModel == 7200)
+							if (nScaleModel == (int)PluRecord.DataType.CL7200)
 								clResult.strPrefix = Language.GetStringOfBuffer(btValue); 
 							else
 								clResult.strPrefix = string.Format("{0}", LibConfig.GetInteager(nType, nSize, btValue));;

@@ -59,7 +59,7 @@ namespace Cl5k
 
             // Only code 52 gets a reply. Any other code, or a sub-type with no builder, returns
             // null with nReturn left at 0.
-            if (iData.GetCode() == 52)
+            if (iData.GetCode() == (int)Zaldetor.Interpreter.E_INTERFACE.SALE)
             {
                 switch (iData.GetSubData())
                 {

@@ -158,7 +158,7 @@ namespace Cl5k
 
             if (bArrPack == null || bArrPack.Length == 0)
             {
-                nResult = -1003;
+                nResult = ZALDETORResult.SEND_DATA_ERROR;
             }
 
             return bArrPack;
@@ -298,7 +298,7 @@ namespace Cl5k
 
             if (bArrPack == null || bArrPack.Length == 0)
             {
-                nResult = -1003;
+                nResult = ZALDETORResult.SEND_DATA_ERROR;
             }
 
             return bArrPack;
@@ -515,7 +515,7 @@ namespace Cl5k
             }
 
             bArrPack.AddRange(System.Text.Encoding.GetEncoding(nCodePage).GetBytes(oSb_Buffer.ToString()));
-            bArrPack.Add(0x0A);
+            bArrPack.Add(SpecialCharacter.LF);
             return bArrPack.ToArray();
         }
 
@@ -712,7 +712,7 @@ namespace Cl5k
             // use 2.
             oSb_Buffer.AppendFormat("C00F33,08{0:X4}", nCategoryCode);
             bArrPack.AddRange(System.Text.Encoding.GetEncoding(nCodePage).GetBytes(oSb_Buffer.ToString()));
-            bArrPack.Add(0x0A);
+            bArrPack.Add(SpecialCharacter.LF);
 
             return bArrPack.ToArray();
         }
@@ -727,7 +727,7 @@ namespace Cl5k
             StringBuilder oSb_Buffer = new StringBuilder(16);
             oSb_Buffer.AppendFormat("C00F32,08");
             bArrPack.AddRange(System.Text.Encoding.GetEncoding(nCodePage).GetBytes(oSb_Buffer.ToString()));
-            bArrPack.Add(0x0A);
+            bArrPack.Add(SpecialCharacter.LF);
 
             return bArrPack.ToArray();
         }
@@ -742,7 +742,7 @@ namespace Cl5k
             StringBuilder oSb_Buffer = new StringBuilder(16);
             oSb_Buffer.AppendFormat("R32F08,{0:X4}", nCategoryCode);
             bArrPack.AddRange(System.Text.Encoding.GetEncoding(nCodePage).GetBytes(oSb_Buffer.ToString()));
-            bArrPack.Add(0x0A);
+            bArrPack.Add(SpecialCharacter.LF);
 
             return bArrPack.ToArray();
         }
@@ -757,7 +757,7 @@ namespace Cl5k
             StringBuilder oSb_Buffer = new StringBuilder(16);
             oSb_Buffer.AppendFormat("R33F08,{0:X4}", nCategorySeq);
             bArrPack.AddRange(System.Text.Encoding.GetEncoding(nCodePage).GetBytes(oSb_Buffer.ToString()));
-            bArrPack.Add(0x0A);
+            bArrPack.Add(SpecialCharacter.LF);
 
             return bArrPack.ToArray();
         }
@@ -961,7 +961,7 @@ namespace Cl5k
             StringBuilder oSb_Buffer = new StringBuilder(16);
             oSb_Buffer.AppendFormat("C00F33,09{0:X2}{1:X2}", nCategoryCode, nPageCode);
             bArrPack.AddRange(System.Text.Encoding.GetEncoding(nCodePage).GetBytes(oSb_Buffer.ToString()));
-            bArrPack.Add(0x0A);
+            bArrPack.Add(SpecialCharacter.LF);
 
             return bArrPack.ToArray();
         }
@@ -976,7 +976,7 @@ namespace Cl5k
             StringBuilder oSb_Buffer = new StringBuilder(16);
             oSb_Buffer.AppendFormat("R32F09,{0:X2}{1:X2}", nCategoryCode, nPageCode);
             bArrPack.AddRange(System.Text.Encoding.GetEncoding(nCodePage).GetBytes(oSb_Buffer.ToString()));
-            bArrPack.Add(0x0A);
+            bArrPack.Add(SpecialCharacter.LF);
 
             return bArrPack.ToArray();
         }
@@ -993,7 +993,7 @@ namespace Cl5k
             StringBuilder oSb_Buffer = new StringBuilder(16);
             oSb_Buffer.AppendFormat("R33F09,{0:X2}{1:X2}", nCategoryCode, nPageSeq);
             bArrPack.AddRange(System.Text.Encoding.GetEncoding(nCodePage).GetBytes(oSb_Buffer.ToString()));
-            bArrPack.Add(0x0A);
+            bArrPack.Add(SpecialCharacter.LF);
 
             return bArrPack.ToArray();
         }
@@ -1243,7 +1243,7 @@ namespace Cl5k
                 nModel = scale.ScaleInfo.GetModel();
             }
 
-            if (nModel == 7200)
+            if (nModel == (int)PluRecord.DataType.CL7200)
             {
                 if (scale.WorkData == 3000 || scale.WorkData == 3001 ||
                     scale.WorkData == 3005 || scale.WorkData == 3006 ||
@@ -2382,7 +2382,7 @@ namespace Cl5k
         {
             int rValue = 0;
 
-            if (nModel == 7200 && nScaleType == 4)
+            if (nModel == (int)PluRecord.DataType.CL7200 && nScaleType == 4)
             {
                 int _nKeyboardLineCnt = 0; // 키보드라인수
                 int _nKeyboardRowCnt = 0; // 키보드한줄에 존재하는 키의개수
