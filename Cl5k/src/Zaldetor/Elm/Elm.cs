@@ -1,4 +1,4 @@
-// Imported by files of the first commit; nothing in it is used yet.
+// Imported by several files of this library; nothing in it is used.
 namespace Zaldetor.Elm
 {
 }
