@@ -61,8 +61,8 @@ namespace Cl5k
 		}
 
 		/// <summary>
-		/// The format of the scale's replies to a category name download or upload is not given
-		/// here, so each returns the empty record, as Picture's readers do.
+		/// The scale's replies to a category name download or upload are not read: each returns
+		/// the empty record, as Picture's readers do.
 		/// </summary>
 		public static ZaldetorLib.Scale.Data.IData Interprete4Download(int nLanguage, byte[] btRecvBuffer, int nRecvSize, ref ZaldetorLib.IConnect scaleConnect, ref int nResult, ref int nCommState)
 		{

@@ -4,7 +4,7 @@ using CL5KLOG;
 namespace Cl5k
 {
     /// <summary>
-    /// Builds scanner messages. The user level is stored but not used in the shown code.
+    /// Builds scanner messages. The user level is stored but not used.
     /// </summary>
     class Scanner
     {

@@ -82,8 +82,8 @@ namespace Cl5k
         }
 
         /// <summary>
-        /// The frames for these models are not given here: each builder returns null and leaves
-        /// nResult unchanged, as Make4UploadOne does.
+        /// No frame is built for these models: each builder returns null and leaves nResult
+        /// unchanged, as Make4UploadOne does.
         /// </summary>
         public static byte[] Make4UploadToLP17(int nLanguage, Zaldetor.IConnect scaleConnect, Zaldetor.Scale.Data.IData sendData, ref int nResult)
         {

@@ -1799,8 +1799,8 @@ namespace Cl5k
         #region Transfer
 
         /// <summary>
-        /// The packets of the older keypad data (code 3) are not given here: these builders return
-        /// null, as Make4UploadOne does.
+        /// No packet is built for the older keypad data (code 3): these builders return null, as
+        /// Make4UploadOne does.
         /// </summary>
         public static byte[] Make4Download(int nLanguage, IConnect scaleConnect, IData sendData, ref int nResult)
         {
@@ -2038,8 +2038,8 @@ namespace Cl5k
         }
 
         /// <summary>
-        /// Answers a reply to an upload that is not a keypad V2 transfer. Its format is not given
-        /// here, so it returns the empty record, as Interprete4Delete does before it reads.
+        /// Answers a reply to an upload that is not a keypad V2 transfer. It reads nothing and
+        /// returns the empty record, as Interprete4Delete does before it reads.
         /// </summary>
         public static IData Interprete4Upload(int nLanguage, byte[] btNowBuffer, int nNowSize, ref IConnect scaleConnect, ref int nResult, ref int nCommState)
         {
